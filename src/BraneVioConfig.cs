@@ -1,0 +1,6 @@
+public class BraneVioConfig
+{
+    public static bool ShowExtraBonus = true;
+    public static bool ShareEnable = false;
+    public static bool WechatShareEnable = false;
+}

@@ -1,0 +1,4 @@
+public class MyABTest
+{
+    public string tag;
+}

@@ -1,0 +1,4 @@
+public enum NotificationID
+{
+    VIEW_BRING_TO_FRONT,
+}

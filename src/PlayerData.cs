@@ -1,0 +1,6 @@
+public class PlayerData : Singleton<PlayerData>
+{
+    public int id;
+    public int tzOffset;
+    public int charge;
+}

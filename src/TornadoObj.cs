@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TornadoObj : MonoBehaviour
+{
+    public void DestroyObject()
+    {
+        GameObjectPool.Release(gameObject);
+    }
+}

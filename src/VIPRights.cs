@@ -1,0 +1,4 @@
+public enum VIPRights
+{
+    no_ad,
+}
