@@ -122,7 +122,7 @@ public static class Program
         Run(2);
         ServerData data = Singleton<ServerData>.Instance;
         Console.WriteLine("notice: " + string.Join(" | ", data.notice ?? new List<string>()));
-        for (int i = 0; i < 5; i++) { Console.WriteLine("notification: " + (ServerData.GetSystemNotification() ?? "(none)")); }
+        for (int i = 0; i < 5 && data.notification != null; i++) { Console.WriteLine("notification: " + (ServerData.GetSystemNotification() ?? "(none)")); }
         Console.WriteLine("season left: " + data.SeasonLeftTime());
         foreach (System.Reflection.FieldInfo f in typeof(ServerData).GetFields().Where(f => f.Name.EndsWith("List")))
         {

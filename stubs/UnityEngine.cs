@@ -210,7 +210,8 @@ namespace UnityEngine
         internal void Send(string message)
         {
             MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (method != null) { method.Invoke(this, null); }
+            try { if (method != null) { method.Invoke(this, null); } }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
         }
 
         internal void Activate()
