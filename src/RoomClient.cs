@@ -19,10 +19,15 @@ public class RoomClient : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the battle from the players the room holds; a null response is a replay.
+    /// Starts the battle from the players the room holds; a null response is a replay, where this client is not
+    /// the room master.
     /// </summary>
     public void OnJoinRoom(object response)
     {
+        if (response == null)
+        {
+            RoomData.isRoomMaster = false;
+        }
         object players = Singleton<RoomData>.Instance.values["players"];
         DFE.instance.StartBattle(DataParser.ToObject<List<JToken>>(players));
     }

@@ -23,9 +23,11 @@ public class PlaybackTests
     public void ReplayAppliesEachEntryOnceItsTimeHasCome()
     {
         Scene.New();
+        RoomData.isRoomMaster = true;
         Dictionary<string, object> room = new Dictionary<string, object> {
             { "players", JArray.Parse("[" + P.Json(1, true, 1013, 1, 21) + "]") }, { "record", Zlib(Record) } };
         GamePlayback.BeginPlayback(room, 1);
+        Assert.False(RoomData.isRoomMaster);
         Program.Run(0.45f);
         Assert.False(Singleton<RoomData>.Instance.values.ContainsKey("round"));
         UnityEngine.Engine.RunFrame(0.1f);
