@@ -1,10 +1,7 @@
 public class AdBonus
 {
-    public int type;
-
     public AdBonus(int type)
     {
-        this.type = type;
     }
 
     /// <summary>

@@ -5,14 +5,12 @@ using UnityEngine;
 /// </summary>
 public class AnimObj : MonoBehaviour
 {
-    public string anim;
     public float time;
     public int faceDirection = 1;
 
     public static AnimObj Init(string layer, string anim, float x, float y, float z, float time)
     {
         AnimObj obj = GameObjectPool.Instantiate<AnimObj>("Prefabs/AnimObj", DFE.instance.transform, new Vector3(x, y, z));
-        obj.anim = anim;
         obj.time = time;
         return obj;
     }

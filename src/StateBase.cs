@@ -8,7 +8,6 @@ public abstract class StateBase
 {
     private static Dictionary<Type, Stack<StateBase>> pool = new Dictionary<Type, Stack<StateBase>>();
 
-    protected Troop troop;
     protected float elapsed;
 
     public static StateBase Obtain(Type type)
@@ -32,7 +31,6 @@ public abstract class StateBase
 
     protected void Init(Troop troop)
     {
-        this.troop = troop;
         elapsed = 0;
     }
 
