@@ -66,7 +66,7 @@ public class GamePlayback : MonoBehaviour
 		
 		// The last record entry's "t" is taken as the match length.
 		Dictionary<string, object> item = ((JToken)recordList[recordList.Count - 1]).ToObject<Dictionary<string, object>>();
-		durationTime = (float)((double)item["t"]);
+		durationTime = (float)System.Convert.ToDouble(item["t"]);
 
 		Singleton<RoomData>.Instance.Reset();
 		Singleton<RoomData>.Instance.Update(room_data);
@@ -86,7 +86,7 @@ public class GamePlayback : MonoBehaviour
 			instance.recordList = DataParser.DeserializeObject<List<object>>(record);
 			var item = ((JToken)instance.recordList[instance.recordList.Count - 1]).ToObject<Dictionary<string, object>>();
 			// Half a second is added so the result shows after the last action.
-			instance.durationTime = (float)((double)item["t"]) + 0.5f; //延迟半秒显示结果
+			instance.durationTime = (float)System.Convert.ToDouble(item["t"]) + 0.5f; //延迟半秒显示结果
 			instance.startTime = Time.time;
 			Singleton<RoomData>.Instance.Reset();
 			DFE.instance.StartEmbattleRecord(p1, p2);

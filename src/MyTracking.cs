@@ -86,6 +86,7 @@ public class MyTracking : MonoBehaviour {
 		{
 			Debug.LogError("TrackingPost error :" + www.error);
 		}
+		www.Dispose();
 	}
 
 	/// <summary>

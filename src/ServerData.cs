@@ -104,7 +104,8 @@ public class ServerData : Singleton<ServerData> {
 
 	/// <summary>
 	/// Round-robins through notifications, one per call, spending one of each entry's remaining
-	/// shows; returns null when the list is empty or the current entry has no shows left.
+	/// shows; returns null when the list is empty or the current entry has no shows left, and steps past
+	/// that entry.
 	/// </summary>
 	public static string GetSystemNotification() {
 		string t = null;
@@ -127,6 +128,7 @@ public class ServerData : Singleton<ServerData> {
 				}
 				return sn.content;
 			}
+			systemNotificationIndex++;
 		}
 		return t;
 	}

@@ -59,6 +59,13 @@ public class SingleResultBar : MonoBehaviour
         // The continue/restart button is shown only after a loss; a win hides it here.
         btnContinue.gameObject.SetActive(!win);//only for not win
 
+        // In matched battles the return button is hidden even after a loss, overriding the earlier
+        // choice.
+        if (DFE.instance.embattleBattle)
+        {
+            btnContinue.gameObject.SetActive(false);//设置玩家匹配对战失败时隐藏return 按钮
+        }
+
         // Hide the bonus button first so a bar reused from an earlier match starts from a known
         // state before availability is checked again.
         SetExtraBonus(false);
@@ -82,13 +89,6 @@ public class SingleResultBar : MonoBehaviour
         SetExtraBonus(isExtraRewardAvailable);
 
         StartCoroutine(ShowAnim());
-
-        // In matched battles the return button is hidden even after a loss, overriding the earlier
-        // choice.
-        if (DFE.instance.embattleBattle)
-        {
-            btnContinue.gameObject.SetActive(false);//设置玩家匹配对战失败时隐藏return 按钮
-        }
     }
 
     /// <summary>

@@ -162,6 +162,9 @@ public class SocketMsg {
             return (T)data;
         }
         byte[] raw = (byte[])data;
+        if (raw == null) {
+            return default(T);
+        }
         // V2 payloads have no serializer byte, legacy ones start with one.
         int offset = serializerType == SerializerType.V2 ? 0 : 1;
         MemoryStream ms = new MemoryStream(raw, offset, raw.Length - offset);

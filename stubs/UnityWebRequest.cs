@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
         public bool isDone { get { return task.IsCompleted; } }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient client = new HttpClient();
         private string url;
@@ -31,6 +31,9 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
 
         public static UnityWebRequest Post(string url, WWWForm form) { return new UnityWebRequest { url = url, form = form }; }
+
+        /// <summary>The shared HttpClient holds the connections; a request has nothing of its own to release.</summary>
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 public class PlaybackTests
 {
-    const string Record = "[{'t':0.5,'round':1},{'t':0.5,'round':2},{'t':1.0,'troops':'1,2|3'},{'t':2.0,'skill':1},{'t':3.5,'round':3,'troops':'b64AQID'}]";
+    const string Record = "[{'t':0.5,'round':1},{'t':0.5,'round':2},{'t':1.0,'troops':'1,2|3'},{'t':2.0,'skill':1},{'t':3,'round':3,'troops':'b64AQID'}]";
 
     static string Zlib(string text)
     {
