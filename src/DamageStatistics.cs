@@ -44,7 +44,7 @@ public class DamageStatistics : Singleton<DamageStatistics>
             return;
         }
 
-        int owner = (int)attacker.playerID;
+        int owner = attacker.playerID;
         // Row is the attacker's antiType and column the target's, both shifted from 1..6 to 0..5.
         // Example: attacker 1 against target 2 reads TypeMap[0,1], which is MOST.
         DamageType type = TypeMap[attacker.antiType - 1, target.antiType - 1];

@@ -11,7 +11,7 @@ public class HeroActiveSkillHelper
         // Only a living boss troop may fire its hero's active skill.
         if(hero == null || !hero.isBoss || !hero.isAlive) { return; }
         hero.faceDirection = hero.isLeft ? -1 : 1;
-        IngamePage.Instance.skill_hud.Init((int)hero.troopId, (int)hero.skillLv);
+        IngamePage.Instance.skill_hud.Init(hero.troopId, hero.skillLv);
 
         ActiveSkillInfo skillID = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
         if (skillID.skillID == ActiveSkillInfo.ACT_SKI_TIME_SLOW)
@@ -73,9 +73,9 @@ public class HeroActiveSkillHelper
       
         if (GameCamera.instance.follow)
         {
-            GameCamera.instance.SkillLockCamera((int)hero.playerID);
-            GameCamera.instance.SkillSetPPM((int)hero.playerID, 400);
-            GameCamera.instance.SkillLookAt((int)hero.playerID, hero.transform.position, 0.2f);
+            GameCamera.instance.SkillLockCamera(hero.playerID);
+            GameCamera.instance.SkillSetPPM(hero.playerID, 400);
+            GameCamera.instance.SkillLookAt(hero.playerID, hero.transform.position, 0.2f);
         }
     }
 
@@ -106,8 +106,8 @@ public class HeroActiveSkillHelper
         ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(ActiveSkillInfo.ACT_SKI_TIME_SLOW);
         // Duration grows with skill level through RealValue; the slow amount is read per level
         // from evo_real_param, so level 1 uses index 0.
-        float time = ActiveSkillInfo.RealValue((float)skillInfo.damage, (float)skillInfo.damage_add, (int)level);
-        float spd = (float)skillInfo.evo_real_param[(int)level - 1];
+        float time = ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, (int)level);
+        float spd = skillInfo.evo_real_param[(int)level - 1];
         // The last argument is the reciprocal of duration; a 2 second slow gives 0.5.
         state.Init(target, spd, time, 1 / time);
     }
@@ -137,7 +137,7 @@ public class HeroActiveSkillHelper
         AnimObj entity = obj as AnimObj;
         if (entity != null) entity.gameObject.SetActive(true);
         
-        GameCamera.instance.SkillSetPPM((int)target.playerID, 200);
+        GameCamera.instance.SkillSetPPM(target.playerID, 200);
 
         Hiding state = target.FindTroopComponent(typeof(Hiding)) as Hiding;
         if (state == null)
@@ -377,7 +377,7 @@ public class HeroActiveSkillHelper
         if (RoomData.isRoomMaster && troopArray == null) return;
 
         int damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(
-                (float)skillInfo.damage,
+                skillInfo.damage,
                 skillInfo.damage_add, data.boss.skillLv));
 
         List<Troop> eTroops = data.boss.isLeft ? DFE.instance.teamB : DFE.instance.teamA;
@@ -509,8 +509,8 @@ public class HeroActiveSkillHelper
         skullKnight.armor = 0;
         skullKnight.moveSpeed = skillInfo.paramDic.GetValue<float>("move_spd", 2);
         skullKnight.damage1 = skullKnight.damage2 = Mathf.FloorToInt(
-                ActiveSkillInfo.RealValue((float)skillInfo.damage,
-                (float)skillInfo.damage_add, skillLV));
+                ActiveSkillInfo.RealValue(skillInfo.damage,
+                skillInfo.damage_add, skillLV));
         skullKnight.range = skillInfo.area;
         skullKnight.weaponSpeed = skillInfo.speed;
         skullKnight.critical = 0;

@@ -31,7 +31,7 @@ public class Skill1001
 
             // Evolve level is the skill level divided by the evolve step, rounded up: with a step
             // of 5, level 7 gives 2 and one extra aura.
-            int evolveLv = Mathf.CeilToInt((float)hero.skillLv / (float)GlobalConfig.SKILL_EVOLVE_LEVEL_NEED);
+            int evolveLv = Mathf.CeilToInt((float)hero.skillLv / GlobalConfig.SKILL_EVOLVE_LEVEL_NEED);
             // A left-side hero hits the Ally target type, so the type seems relative to the right
             // side and stays paired with isLeft.
             DamageChecker.TargetType targetType = (hero.isLeft ? DamageChecker.TargetType.Ally : DamageChecker.TargetType.Enemy);
@@ -41,16 +41,16 @@ public class Skill1001
             AttackStep stepData = AttackStep.Obtain("", "VFX");
             // Line speed is area divided by distance, so the step covers area over distance units
             // each second while the checker radius scales the same way.
-            stepData.path = AttackPath.Obtain(AttackPath.Type.Line, null, direction, (float)skillInfo.area / distance, AttackPath.EndCondition.Time, GlobalConfig.FloatList(distance));
-            stepData.checker = DamageChecker.Obtain(targetType, null, _attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, (float)skillInfo.area / distance, hero._x, hero._y));
+            stepData.path = AttackPath.Obtain(AttackPath.Type.Line, null, direction, skillInfo.area / distance, AttackPath.EndCondition.Time, GlobalConfig.FloatList(distance));
+            stepData.checker = DamageChecker.Obtain(targetType, null, _attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, skillInfo.area / distance, hero._x, hero._y));
             // Damage is 0; the step only applies the slow through the handler, with the skill
             // level as parameter.
             stepData.checker.InitialTime(true, 0.0f, false);
             stepData.handler = HeroActiveSkillHelper.SkillSlowdown;
-            stepData.handlerParam = (int)hero.skillLv;
+            stepData.handlerParam = hero.skillLv;
             stepData.onStartStep = (atkEntity) =>
             {
-                GameCamera.instance.SkillSetPPM((int)hero.playerID, 200);
+                GameCamera.instance.SkillSetPPM(hero.playerID, 200);
                 //播放技能表现
                 SlowdownAura aura = GameObjectPool.Instantiate<SlowdownAura>("Particles/manaExplodeBase", DFE.instance.transform, hero.transform.position);
                 aura.SetScale(skillInfo.area);
@@ -66,7 +66,7 @@ public class Skill1001
             };
             stepData.onFinishStep = (atkEntity) =>
             {
-                GameCamera.instance.SkillUnlockCamera((int)hero.playerID);
+                GameCamera.instance.SkillUnlockCamera(hero.playerID);
             };
             GameObjectPool.Instantiate("Particles/manaRitual", DFE.instance.transform, hero.transform.position);
             _attackEntity.attackStep.Add(stepData);
