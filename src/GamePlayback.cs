@@ -99,8 +99,6 @@ public class GamePlayback : MonoBehaviour
 
 
 	public static string Decompress(string param){
-		string ret = string.Empty;
-		
 		byte[] data = System.Convert.FromBase64String(param);
 		// Skips a 2-byte header and drops the last 4 bytes, leaving raw deflate data for
 		// DeflateStream; input under 6 bytes throws.
@@ -108,7 +106,7 @@ public class GamePlayback : MonoBehaviour
 		DeflateStream decompressor = new DeflateStream(compressedStream, CompressionMode.Decompress);
 		
 		StreamReader t=new StreamReader(decompressor);
-		ret = t.ReadToEnd();
+		string ret = t.ReadToEnd();
 		
 		compressedStream.Close();
 		decompressor.Close();

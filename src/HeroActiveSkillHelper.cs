@@ -81,9 +81,8 @@ public class HeroActiveSkillHelper
 
     public static void CreateFlashVFX(Troop hero,float[] offset)
     {
-        float[] pos_offset = offset;
-        float x_offset = hero.isLeft ? -pos_offset[0] : pos_offset[0];
-        AnimObj vfx = AnimObj.Init("VFX", "skill_flash", hero._x + x_offset, hero._y + pos_offset[1], hero.z + pos_offset[2], -1f);
+        float x_offset = hero.isLeft ? -offset[0] : offset[0];
+        AnimObj vfx = AnimObj.Init("VFX", "skill_flash", hero._x + x_offset, hero._y + offset[1], hero.z + offset[2], -1f);
         vfx.faceDirection = hero.faceDirection;
         SoundManager.PlaySFX("Sounds/sfx/hero_skill");
     }

@@ -62,22 +62,20 @@ public class ServerData : Singleton<ServerData> {
 	public string SeasonLeftTime() {
 		string ret = string.Empty;
 		if (Singleton<ServerData>.Instance.seasonId > 0) {
-			string tips = string.Empty;
 			var t = Singleton<ServerData>.Instance.seasonOver - Singleton<ServerData>.Instance.Now;
 			if (t.TotalSeconds <= 0) {
 				ret = string.Empty;
 			} else {
 				if (t.Days > 0) {
-					tips = Localization.Format("day-hour", t.Days, t.Hours);
+					ret = Localization.Format("day-hour", t.Days, t.Hours);
 				}
 				else if (t.Hours > 0) {
-					tips = Localization.Format("hour-minute", t.Hours, t.Minutes);
+					ret = Localization.Format("hour-minute", t.Hours, t.Minutes);
 				} else if (t.Minutes > 0) {
-					tips = Localization.Format("minute-second", t.Minutes, t.Seconds);
+					ret = Localization.Format("minute-second", t.Minutes, t.Seconds);
 				} else {
-					tips = Localization.Format("second", t.Seconds);
+					ret = Localization.Format("second", t.Seconds);
 				}
-				ret = tips;
 			}
 		}
 		return ret;
@@ -108,7 +106,6 @@ public class ServerData : Singleton<ServerData> {
 	/// that entry.
 	/// </summary>
 	public static string GetSystemNotification() {
-		string t = null;
 		if (Singleton<ServerData>.Instance.notification.Count > 0) {
 			// The list can shrink between calls (removal or replace by Update), so the index is
 			// wrapped back to the start.
@@ -130,7 +127,7 @@ public class ServerData : Singleton<ServerData> {
 			}
 			systemNotificationIndex++;
 		}
-		return t;
+		return null;
 	}
 	
 	/// <summary>
