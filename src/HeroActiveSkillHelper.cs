@@ -13,56 +13,56 @@ public class HeroActiveSkillHelper
         hero.faceDirection = hero.isLeft ? -1 : 1;
         IngamePage.Instance.skill_hud.Init(hero.troopId, hero.skillLv);
 
-        ActiveSkillInfo skillID = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
-        if (skillID.skillID == ActiveSkillInfo.ACT_SKI_TIME_SLOW)
+        ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
+        if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_TIME_SLOW)
         { 
             Skill1001.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_CHARGE_ATTACK)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_CHARGE_ATTACK)
         {
             Skill1002.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_SHURIKEN)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_SHURIKEN)
         {
             Skill1003.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_SWORD_SPIRIT)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_SWORD_SPIRIT)
         {
             Skill1004.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_DRAGON)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_DRAGON)
         {
             Skill1005.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_FALLING_STONE)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_FALLING_STONE)
         {
             Skill1006.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_TORNADO)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_TORNADO)
         {
             Skill1007.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_THUNDER_CLAP)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_THUNDER_CLAP)
         {
             Skill1008.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_GATE_OF_BABYLON)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_GATE_OF_BABYLON)
         {
             Skill1009.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_1010)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_1010)
         {
             Skill1010.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_1011)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_1011)
         {
             Skill1011.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_1012)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_1012)
         {
             Skill1012.InitAttack(hero);
         }
-        else if (skillID.skillID == ActiveSkillInfo.ACT_SKI_1013)
+        else if (skillInfo.skillID == ActiveSkillInfo.ACT_SKI_1013)
         {
             Skill1013.InitAttack(hero);
         }
@@ -209,13 +209,13 @@ public class HeroActiveSkillHelper
         // Stun and move slow apply only to ordinary troops, never to bosses.
         if (target.isBoss) { return; }
         float sec = (float)time;
-        StunState state2 = StateBase.Obtain(typeof(StunState)) as StunState;
-        if (state2 == null)
+        StunState state = StateBase.Obtain(typeof(StunState)) as StunState;
+        if (state == null)
         {
-            state2 = new StunState();
+            state = new StunState();
         }
-        state2.Init(target, sec);
-        target.SwitchState(state2);
+        state.Init(target, sec);
+        target.SwitchState(state);
     }
 
     public static void SlowdownMoveSpeed(Troop target, object time)
@@ -291,17 +291,16 @@ public class HeroActiveSkillHelper
     {
         List<Troop> orginTroops = findInLeft ? DFE.instance.teamA : DFE.instance.teamB;
         Troop find = null;
-        // Despite the name, picks the eligible troop with the highest _y; on ties the later one in
-        // the list wins.
-        float min_x = -99f;
+        // Picks the eligible troop with the highest _y; on ties the later one in the list wins.
+        float max_y = -99f;
         orginTroops.ForEach(
             (Troop temp)=>{
                 if (temp.isAlive && !temp.untargetable && !temp.isBoss)
                 {
-                    if (temp._y >= min_x)
+                    if (temp._y >= max_y)
                     {
                         find = temp;
-                        min_x = temp._y;
+                        max_y = temp._y;
                     }
                 }
             });

@@ -97,15 +97,15 @@ public class MyTracking : MonoBehaviour {
 		if (Application.platform == RuntimePlatform.Android)
 		{
 			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaClass version = new AndroidJavaClass("android.support.v4.content.ContextCompat");
-			if (unityPlayer != null && version != null)
+			AndroidJavaClass contextCompat = new AndroidJavaClass("android.support.v4.content.ContextCompat");
+			if (unityPlayer != null && contextCompat != null)
 			{
 				AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-				int permission = version.CallStatic<int>("checkSelfPermission", currentActivity, "android.permission.READ_PHONE_STATE");
+				int permission = contextCompat.CallStatic<int>("checkSelfPermission", currentActivity, "android.permission.READ_PHONE_STATE");
 				if (permission == 0)
 				{
-					AndroidJavaObject TelephonyService = currentActivity.Call<AndroidJavaObject>("getSystemService", "phone");
-					imei = TelephonyService.Call<string>("getDeviceId");
+					AndroidJavaObject telephonyService = currentActivity.Call<AndroidJavaObject>("getSystemService", "phone");
+					imei = telephonyService.Call<string>("getDeviceId");
 				}
 			}
 		}

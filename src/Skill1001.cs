@@ -9,24 +9,24 @@ public class Skill1001
     /// </summary>
     public static void InitAttack(Troop hero)
     {
-        AnimState state2 = StateBase.Obtain(typeof(AnimState)) as AnimState;
-        if (state2 == null)
+        AnimState state = StateBase.Obtain(typeof(AnimState)) as AnimState;
+        if (state == null)
         {
-            state2 = new AnimState();
+            state = new AnimState();
         }
-        state2.Init(hero, new string[] { "idle", "skill_ready", "skill" });
-        state2.SetTime(new float[] { 0.6f, -1, -1 });
-        if (hero.SwitchState(state2))
+        state.Init(hero, new string[] { "idle", "skill_ready", "skill" });
+        state.SetTime(new float[] { 0.6f, -1, -1 });
+        if (hero.SwitchState(state))
         {
-            float _time = 1.4f;
+            float time = 1.4f;
 
 
             ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
-            Attack _attackEntity = Attack._initAttack("", hero, null, 0.0f, _time, Troop.DamageType.Normal, null, true);
-            _attackEntity.needHurtEffect = true;
-            _attackEntity.SetCameraFocus(true, 0.5f, 0.06f);
-            _attackEntity.damage = 0;
-            _attackEntity.z = hero.z;
+            Attack attackEntity = Attack._initAttack("", hero, null, 0.0f, time, Troop.DamageType.Normal, null, true);
+            attackEntity.needHurtEffect = true;
+            attackEntity.SetCameraFocus(true, 0.5f, 0.06f);
+            attackEntity.damage = 0;
+            attackEntity.z = hero.z;
 
 
             // Evolve level is the skill level divided by the evolve step, rounded up: with a step
@@ -42,7 +42,7 @@ public class Skill1001
             // Line speed is area divided by distance, so the step covers area over distance units
             // each second while the checker radius scales the same way.
             stepData.path = AttackPath.Obtain(AttackPath.Type.Line, null, direction, skillInfo.area / distance, AttackPath.EndCondition.Time, GlobalConfig.FloatList(distance));
-            stepData.checker = DamageChecker.Obtain(targetType, null, _attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, skillInfo.area / distance, hero._x, hero._y));
+            stepData.checker = DamageChecker.Obtain(targetType, null, attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, skillInfo.area / distance, hero._x, hero._y));
             // Damage is 0; the step only applies the slow through the handler, with the skill
             // level as parameter.
             stepData.checker.InitialTime(true, 0.0f, false);
@@ -69,7 +69,7 @@ public class Skill1001
                 GameCamera.instance.SkillUnlockCamera(hero.playerID);
             };
             GameObjectPool.Instantiate("Particles/manaRitual", DFE.instance.transform, hero.transform.position);
-            _attackEntity.attackStep.Add(stepData);
+            attackEntity.attackStep.Add(stepData);
         }
     }
 }

@@ -11,8 +11,8 @@ public class Skill1002
         if (enemy != null && AnimState.Play(hero, new string[] { "skill_ready" }, new float[] { 0.3f }))
         {
             ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
-            Attack _attackEntity = Attack._initAttack("", hero, enemy, 0.0f, 0.3f, Troop.DamageType.Normal, null, true);
-            _attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
+            Attack attackEntity = Attack._initAttack("", hero, enemy, 0.0f, 0.3f, Troop.DamageType.Normal, null, true);
+            attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
             AnimObj vfx = AnimObj.Init("VFX", "skill_charge", hero._x, hero._y, hero.z, -1f);
             vfx.gameObject.SetActive(false);
 
@@ -31,8 +31,8 @@ public class Skill1002
                 strike.checker = DamageChecker.Obtain(hero.isLeft ? DamageChecker.TargetType.Ally : DamageChecker.TargetType.Enemy, null, atkEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(skillInfo.area, 0, hero._x, hero._y));
                 HeroActiveSkillHelper.SkillHideOut(hero, vfx);
             };
-            _attackEntity.attackStep.Add(hide);
-            _attackEntity.attackStep.Add(strike);
+            attackEntity.attackStep.Add(hide);
+            attackEntity.attackStep.Add(strike);
         }
     }
 }

@@ -11,8 +11,8 @@ public class Skill1003
         if (AnimState.Play(hero, new string[] { "skill" }, new float[] { -1 }))
         {
             ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
-            Attack _attackEntity = Attack._initAttack("", hero, null, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
-            _attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
+            Attack attackEntity = Attack._initAttack("", hero, null, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
+            attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
             List<Troop> targets = new List<Troop>();
             for (int i = 0; i < skillInfo.paramDic.GetValue<int>("count", 1); i++)
             {
@@ -22,7 +22,7 @@ public class Skill1003
 
                 AttackStep stepData = AttackStep.Obtain("", "VFX");
                 stepData.path = AttackPath.Obtain(AttackPath.Type.Line, target, Vector2.right, 0, AttackPath.EndCondition.Time, GlobalConfig.FloatList(0.3f));
-                stepData.checker = DamageChecker.Obtain(DamageChecker.TargetType.Enemy, target, _attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, 0, target._x, target._y));
+                stepData.checker = DamageChecker.Obtain(DamageChecker.TargetType.Enemy, target, attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, 0, target._x, target._y));
                 stepData.checker.InitialTime(true, 0.0f, false);
                 stepData.onStartStep = (atkEntity) =>
                 {
@@ -31,7 +31,7 @@ public class Skill1003
                     ShurikenTrail trail = GameObjectPool.Instantiate<ShurikenTrail>("Particles/shuriken", DFE.instance.transform, hero.transform.position);
                     trail.Play(atkEntity, 0.3f);
                 };
-                _attackEntity.attackStep.Add(stepData);
+                attackEntity.attackStep.Add(stepData);
             }
         }
     }

@@ -13,13 +13,13 @@ public class Skill1007
         {
             ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
             float time = skillInfo.paramDic.GetValue<float>("time", 3);
-            Attack _attackEntity = Attack._initAttack("", hero, null, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
-            _attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
+            Attack attackEntity = Attack._initAttack("", hero, null, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
+            attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
             List<TornadoObj> tornados = new List<TornadoObj>();
 
             AttackStep stepData = AttackStep.Obtain("", "VFX");
             stepData.path = AttackPath.Obtain(AttackPath.Type.Line, null, hero.isLeft ? Vector2.right : Vector2.left, skillInfo.area / time, AttackPath.EndCondition.Time, GlobalConfig.FloatList(time));
-            stepData.checker = DamageChecker.Obtain(hero.isLeft ? DamageChecker.TargetType.Ally : DamageChecker.TargetType.Enemy, null, _attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, skillInfo.area / time, hero._x, hero._y));
+            stepData.checker = DamageChecker.Obtain(hero.isLeft ? DamageChecker.TargetType.Ally : DamageChecker.TargetType.Enemy, null, attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, skillInfo.area / time, hero._x, hero._y));
             stepData.checker.InitialTime(true, 0.0f, false);
             stepData.handler = HeroActiveSkillHelper.SlowdownMoveSpeed;
             stepData.handlerParam = time;
@@ -32,7 +32,7 @@ public class Skill1007
                 }
             };
             stepData.onFinishStep = (atkEntity) => HeroActiveSkillHelper.SkillTornadoHide(atkEntity, tornados);
-            _attackEntity.attackStep.Add(stepData);
+            attackEntity.attackStep.Add(stepData);
         }
     }
 }

@@ -10,8 +10,8 @@ public class Skill1009
         if (AnimState.Play(hero, new string[] { "skill" }, new float[] { -1 }))
         {
             ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
-            Attack _attackEntity = Attack._initAttack("", hero, null, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
-            _attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
+            Attack attackEntity = Attack._initAttack("", hero, null, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
+            attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
             for (int i = 0; i < skillInfo.paramDic.GetValue<int>("count", 1); i++)
             {
                 AttackStep stepData = AttackStep.Obtain("", "VFX");
@@ -23,7 +23,7 @@ public class Skill1009
                     stepData.checker = DamageChecker.Obtain(DamageChecker.TargetType.Enemy, target, atkEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, 0, target._x, target._y));
                     stepData.checker.InitialTime(true, 0.0f, false);
                 };
-                _attackEntity.attackStep.Add(stepData);
+                attackEntity.attackStep.Add(stepData);
             }
         }
     }

@@ -11,12 +11,12 @@ public class Skill1012
         if (target != null && AnimState.Play(hero, new string[] { "skill" }, new float[] { -1 }))
         {
             ActiveSkillInfo skillInfo = Singleton<HeroSkillProperty>.Instance.GetHeroActiveSkill(hero.troopId);
-            Attack _attackEntity = Attack._initAttack("", hero, target, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
-            _attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
+            Attack attackEntity = Attack._initAttack("", hero, target, 0.0f, 0.5f, Troop.DamageType.Normal, null, true);
+            attackEntity.damage = Mathf.FloorToInt(ActiveSkillInfo.RealValue(skillInfo.damage, skillInfo.damage_add, hero.skillLv));
 
             AttackStep stepData = AttackStep.Obtain("", "VFX");
-            stepData.checker = DamageChecker.Obtain(DamageChecker.TargetType.Enemy, target, _attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, 0, target._x, target._y));
-            _attackEntity.attackStep.Add(stepData);
+            stepData.checker = DamageChecker.Obtain(DamageChecker.TargetType.Enemy, target, attackEntity.damage, false, DamageChecker.Type.OriginCircle, GlobalConfig.FloatList(0, 0, target._x, target._y));
+            attackEntity.attackStep.Add(stepData);
         }
     }
 }

@@ -101,9 +101,9 @@ public class SocketMsg {
         }
         int serverIDSize = serverSize * REDIS_SERVER_ID_SIZE;
         int copyFromByte = dstOffset + count + serverIDSize;
-        int copyToByte = message.Length - copyFromByte;
-        byte[] copiedBytes = new byte[copyToByte];
-        System.Buffer.BlockCopy(message, copyFromByte, copiedBytes, 0, copyToByte);
+        int dataLen = message.Length - copyFromByte;
+        byte[] copiedBytes = new byte[dataLen];
+        System.Buffer.BlockCopy(message, copyFromByte, copiedBytes, 0, dataLen);
         // The first payload byte names the serializer and stays in data; Deserialize skips it.
         return new SocketMsg((SocketCmd)cmd, copiedBytes, cid) {
             serializerType = (SerializerType)copiedBytes[0]
