@@ -102,8 +102,8 @@ public class ServerData : Singleton<ServerData> {
 
 	/// <summary>
 	/// Round-robins through notifications, one per call, spending one of each entry's remaining
-	/// shows; returns null when the list is empty or the current entry has no shows left, and steps past
-	/// that entry.
+	/// shows; returns null when the list is empty or the current entry has no shows left, and steps
+	/// past that entry.
 	/// </summary>
 	public static string GetSystemNotification() {
 		if (Singleton<ServerData>.Instance.notification.Count > 0) {
